@@ -1,0 +1,7 @@
+namespace BriroMex.CustomRenderers {
+    using Xamarin.Forms;
+
+    public class BtnFor_Settings : Button {
+        public BtnFor_Settings() { }
+    }
+}

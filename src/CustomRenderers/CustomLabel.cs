@@ -1,0 +1,7 @@
+namespace BriroMex.CustomRenderers {
+    using Xamarin.Forms;
+
+    public class CustomLabel : Label {
+        public CustomLabel() { }
+    }
+}

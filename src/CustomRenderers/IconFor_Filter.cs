@@ -1,0 +1,7 @@
+namespace BriroMex.CustomRenderers {
+    using Xamarin.Forms;
+
+    public class IconFor_Filter : Button {
+        public IconFor_Filter() { }
+    }
+}

@@ -1,0 +1,5 @@
+namespace BriroMex.Model {
+    public static class NavParams{
+        public static int ID { get; set; }
+    }
+}

@@ -1,0 +1,185 @@
+using Plugin.Connectivity;
+using Plugin.Connectivity.Abstractions;
+using BriroMex.Common;
+using BriroMex.Model;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BriroMex.View
+{
+	public partial class DetailPage : ContentPage
+	{
+		private string ProductID;
+
+		private bool TimerStarted;
+
+		private int Iterator;
+
+		public DetailPage(string _ProdID)
+		{
+			InitializeComponent();
+			NavigationPage.SetHasNavigationBar(this, false);
+			// The handler only mirrors connectivity into App.IsConnected; it is attached on every
+			// construction of this page.
+			CrossConnectivity.Current.ConnectivityChanged += Current_ConnectivityChanged;
+			ProductID = _ProdID;
+			// This call is not awaited, so the constructor returns and sizing below runs before
+			// the listing arrives.
+			GetSpecificEbuyProduct(ProductID);
+			// This glyph and the one on BtnFor_Bag depend on the icon font the buttons use.
+			BtnFor_AddToWishList.Text = "\uF08A";
+			if (App.DeviceType)
+			{
+				BtnFor_GoBack.WidthRequest = 80.0;
+				ImgFor_Product.WidthRequest = 180.0;
+				ImgFor_Product.HeightRequest = 220.0;
+				LblFor_ProdTitle.FontSize = App.LabelfontSize;
+				LblFor_Category.FontSize = App.LabelMicrofontSize;
+				LblFor_BidCount.FontSize = App.LabelMicrofontSize;
+				LblFor_BidCountDot.FontSize = App.LabelMicrofontSize;
+				LblFor_BidCount_.FontSize = App.LabelMicrofontSize;
+				LblFor_ItemCondition.FontSize = App.LabelMicrofontSize;
+				LblFor_ItemConditionDot.FontSize = App.LabelMicrofontSize;
+				LblFor_ItemCondition_.FontSize = App.LabelMicrofontSize;
+				LblFor_EndTime.FontSize = App.LabelMicrofontSize;
+				LblFor_EndTimeDot.FontSize = App.LabelMicrofontSize;
+				LblFor_EndTime_.FontSize = App.LabelMicrofontSize;
+				BtnFor_Bid.FontSize = App.LabelMicrofontSize;
+			}
+			else
+			{
+				FrameFor_Notify.WidthRequest = 600.0;
+				LblFor_PageTitle.FontSize = 36.0;
+				BtnFor_GoBack.HeightRequest = 54.0;
+				ImgFor_Product.WidthRequest = 600.0;
+				GridFor_PageTitle.HeightRequest = 56.0;
+				BtnFor_GoBack.WidthRequest = 110.0;
+			}
+		}
+
+		private void Current_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
+		{
+			if (!e.IsConnected)
+			{
+				App.IsConnected = false;
+			}
+			else
+			{
+				App.IsConnected = true;
+			}
+		}
+
+		private async void BtnFor_GoBack_Clicked(object sender, EventArgs e)
+		{
+			// This pushes a new sign-in page on top of the stack rather than popping this one.
+			await base.Navigation.PushAsync(new LoginPage());
+		}
+
+		private async void BtnFor_AddToWishList_Clicked(object sender, EventArgs e)
+		{
+			try
+			{
+				// The button's binding context is the listing set in GetSpecificEbuyProduct;
+				// before that load finishes it is not a Searchitem, the null dereference is caught
+				// below and nothing is saved.
+				Searchitem searchItem = (sender as Button).BindingContext as Searchitem;
+				using Dac _DAC = new Dac();
+				_DAC.AddWishListItem(new LWishList
+				{
+					ItemId = searchItem.ItemId,
+					viewItemURL = searchItem.viewItemURL.ToString(),
+					Title = searchItem.Title.ToString(),
+					galleryURL = searchItem.galleryURL.ToString(),
+					CurrentPrice = searchItem.CurrentPrice.ToString(),
+					bidCount = searchItem.bidCount,
+					ConditionDisplayName = searchItem.ConditionDisplayName.ToString()
+				});
+				await NotificationManager(_IsTop: true, "#008000", "", "Item added to wish list", _IsVisible: true, 2000);
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		private void BtnFor_Bid_Clicked(object sender, EventArgs e)
+		{
+			try
+			{
+				Searchitem searchItem = (sender as Button).BindingContext as Searchitem;
+				Device.OpenUri(new Uri(searchItem.viewItemURL));
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		private async void GetSpecificEbuyProduct(string productID)
+		{
+			// The query asks for at most one listing for this id; the loop below binds every item
+			// returned, so with several items the last one wins, and with none the page keeps its
+			// XAML defaults.
+			IEnumerable<Searchitem> enumerable = await new ServicesManager().GeteBayProductsAsync(productID, 1);
+			if (enumerable.Count() < 0)
+			{
+				return;
+			}
+			foreach (Searchitem item in enumerable)
+			{
+				GridFor_Container.BindingContext = item;
+				BtnFor_AddToWishList.BindingContext = item;
+				ImgFor_Product.Source = item.galleryURL;
+				ImgFor_ProdImgBottom.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.BottomForImg.png"));
+				ImgFor_Buyutec.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.BuyutecForImg.png"));
+				LblFor_ProdTitle.Text = item.Title.TrimEnd();
+				LblFor_Category.Text = item.categoryName.TrimEnd();
+				LblFor_BidCount_.Text = item.bidCount.ToString();
+				LblFor_ItemCondition_.Text = item.ConditionDisplayName;
+				LblFor_EndTime_.Text = item.endTime.ToString();
+				// Any currency code that does not start with "USD" is shown with a pound sign, so
+				// a price in USD 12.50 reads "$12.50" and anything else reads "£" plus the price.
+				LblFor_Price.Text = ((!item.currencyId.StartsWith("USD")) ? "£" : "$") + item.CurrentPrice;
+				BtnFor_Bag.Text = "\uF290";
+			}
+		}
+
+		private async Task NotificationManager(bool _IsTop, string _Color, string _Title, string _Content, bool _IsVisible, int _Milliseconds)
+		{
+			if (_IsTop)
+			{
+				FrameFor_Notify.VerticalOptions = LayoutOptions.StartAndExpand;
+				// The frame starts 300 units above its top position and slides down 300 to rest at
+				// its layout spot, then slides back up out of view; each move takes 900 ms, so the
+				// whole notice lasts the delay plus 1.8 seconds.
+				FrameFor_Notify.Margin = new Thickness(0.0, -300.0, 0.0, 0.0);
+				FrameFor_Notify.IsVisible = _IsVisible;
+				FrameFor_Notify.BackgroundColor = Color.FromHex(_Color);
+				FrameFor_Notify.BorderColor = Color.FromHex(_Color);
+				LblFor_Notify.Text = _Content;
+				await FrameFor_Notify.TranslateTo(0.0, 300.0, 900u, Easing.CubicInOut);
+				await Task.Delay(_Milliseconds);
+				await FrameFor_Notify.TranslateTo(0.0, -300.0, 900u, Easing.CubicInOut);
+				FrameFor_Notify.IsVisible = false;
+			}
+			else
+			{
+				FrameFor_Notify.VerticalOptions = LayoutOptions.EndAndExpand;
+				FrameFor_Notify.Margin = new Thickness(0.0, 300.0, 0.0, 0.0);
+				FrameFor_Notify.IsVisible = _IsVisible;
+				FrameFor_Notify.BackgroundColor = Color.FromHex(_Color);
+				FrameFor_Notify.BorderColor = Color.FromHex(_Color);
+				LblFor_Notify.Text = _Content;
+				// The bottom variant starts 300 units below and rests 10 units under its layout
+				// spot before returning.
+				await FrameFor_Notify.TranslateTo(0.0, 10.0, 900u, Easing.CubicInOut);
+				await Task.Delay(_Milliseconds);
+				await FrameFor_Notify.TranslateTo(0.0, 300.0, 900u, Easing.CubicInOut);
+				FrameFor_Notify.IsVisible = false;
+			}
+		}
+	}
+}
