@@ -108,7 +108,7 @@ namespace BriroMex
 
                     break;
 
-                case Device.Windows:
+                case Device.UWP:
                     break;
             }
 
@@ -156,7 +156,7 @@ namespace BriroMex
                         DemiDeCurrentHeight = CurrentHight;
                         break;
 
-                    case Device.Windows:
+                    case Device.UWP:
 
                         LabelfontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
                         ButtonFontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Button));
@@ -214,7 +214,7 @@ namespace BriroMex
                         DemiDeCurrentHeight = CurrentHight - 300;
                         break;
 
-                    case Device.Windows:
+                    case Device.UWP:
                         DemiDeCurrentHeight = CurrentHight;
                         Moin25CurrentWidth = CurrentWidth - 10;
 

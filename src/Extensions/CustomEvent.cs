@@ -2,8 +2,6 @@ namespace BriroMex.Extensions {
     using System;
     using System.Linq.Expressions;
 
-    public delegate void MyHandler1(Object sender, MyEvent e);
-
     public class CustomEvent {
         public CustomEvent() { }
     }

@@ -38,7 +38,7 @@ namespace BriroMex.View
                     case Device.Android:
 						GridFor_PageTitle.HeightRequest = 56;
                         break;
-                    case Device.Windows:
+                    case Device.UWP:
 						GridFor_PageTitle.HeightRequest = 56;
                         break;
                 }

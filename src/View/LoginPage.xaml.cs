@@ -23,6 +23,7 @@ namespace BriroMex.View
             InitializeComponent();
 
             NavigationPage.SetHasNavigationBar(this,false);
+            CarouselZoos.CurrentItemChanged += (sender, e) => CarouselZoos_ItemSelected(sender, new SelectedItemChangedEventArgs(e.CurrentItem, CarouselZoos.Position));
 
             // App.IsConnected follows the platform's connectivity events between the reachability
             // checks made in OnAppearing.
