@@ -3,11 +3,16 @@
 using System;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using BriroMex;
 using BriroMex.Model;
+using Marketplace;
 using PhonePlatform;
 using Xamarin.Forms;
 
+using var marketplace = MarketplaceServer.Start(0);
+HttpClient.DefaultProxy = new WebProxy(marketplace.Url);
 var phone = PhoneServices.Start();
 var app = new App();
 var carousel = ((NavigationPage)app.MainPage).RootPage.FindByName<CarouselView>("CarouselZoos");

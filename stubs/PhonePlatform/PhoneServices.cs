@@ -170,7 +170,7 @@ namespace PhonePlatform
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException("No images are drawn here");
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage here");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStore();
 
         public void OpenUriAction(Uri uri)
         {
@@ -183,6 +183,28 @@ namespace PhonePlatform
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(0, 0));
 
         public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+
+        /// <summary>
+        /// The app's isolated storage, a folder in the user's local data.
+        /// </summary>
+        class FolderStore : IIsolatedStorageFile
+        {
+            readonly string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "IsolatedStorage");
+
+            string Full(string path) => Path.Combine(root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.None);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
 
         class PumpedTicker : Ticker
         {

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using BriroMex;
 using BriroMex.View;
+using Marketplace;
 using PhonePlatform;
 using Xamarin.Forms;
 using Xunit;
@@ -12,10 +15,17 @@ namespace BriroMex.Tests
 {
     /// <summary>
     /// Starts the app as a fresh process would: its own database folder and App's settings as
-    /// they were before any App was created.
+    /// they were before any App was created; the app's requests go to the marketplace stand-in.
     /// </summary>
     static class Phone
     {
+        static readonly MarketplaceServer marketplace = MarketplaceServer.Start(0);
+
+        static Phone()
+        {
+            HttpClient.DefaultProxy = new WebProxy(marketplace.Url);
+        }
+
         public static PhoneServices Start(string platform = Device.Android, TargetIdiom idiom = TargetIdiom.Phone)
         {
             var folder = Path.Combine(Path.GetTempPath(), "BriroMex.Tests", Guid.NewGuid().ToString());
