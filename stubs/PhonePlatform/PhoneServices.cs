@@ -65,9 +65,9 @@ namespace PhonePlatform
             {
                 navigation.Pushed += (sender, e) => Appear(e.Page);
                 navigation.Popped += (sender, e) => { e.Page.SendDisappearing(); Appear(navigation.CurrentPage); };
+                navigation.CurrentPage.IsPlatformEnabled = true;
             }
-            app.MainPage.IsPlatformEnabled = true;
-            app.MainPage.SendAppearing();
+            Appear(app.MainPage);
         }
 
         static void Appear(Page page)
