@@ -42,6 +42,7 @@ namespace PhonePlatform
                 MessagingCenter.Unsubscribe<Page, AlertArguments>(current, Page.AlertSignalName);
             var services = current = new PhoneServices(runtimePlatform) { mainThread = Thread.CurrentThread };
             Device.PlatformServices = services;
+            Ticker.SetDefault(null);
             Device.SetIdiom(idiom);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(services);
             MessagingCenter.Subscribe<Page, AlertArguments>(services, Page.AlertSignalName, (page, alert) =>
@@ -63,7 +64,12 @@ namespace PhonePlatform
         {
             if (app.MainPage is NavigationPage navigation)
             {
-                navigation.Pushed += (sender, e) => Appear(e.Page);
+                navigation.Pushed += (sender, e) =>
+                {
+                    var stack = navigation.Navigation.NavigationStack;
+                    stack[stack.Count - 2].SendDisappearing();
+                    Appear(e.Page);
+                };
                 navigation.Popped += (sender, e) => { e.Page.SendDisappearing(); Appear(navigation.CurrentPage); };
                 navigation.CurrentPage.IsPlatformEnabled = true;
             }

@@ -42,6 +42,8 @@ namespace BriroMex.Tests
             return (LoginPage)navigation.RootPage;
         }
 
+        public static void Tap(this Xamarin.Forms.View view) => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
+
         public static void Wait(this PhoneServices phone, Func<bool> condition, int seconds = 15) =>
             Assert.True(phone.PumpUntil(condition, TimeSpan.FromSeconds(seconds)), "timed out");
     }

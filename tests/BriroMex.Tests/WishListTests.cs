@@ -8,13 +8,9 @@ using Xunit;
 
 namespace BriroMex.Tests
 {
-    using View = Xamarin.Forms.View;
-
     public class WishListTests
     {
         const string Laptop = "283900000119", Television = "283900000147";
-
-        static void Tap(View view) => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
 
         /// <summary>
         /// Taps the first product image of the home carousel; the detail page is still loading.
@@ -25,7 +21,7 @@ namespace BriroMex.Tests
             phone.Wait(() => carousel.ItemsSource?.Cast<Searchitem>().Any() == true);
             var image = (Image)carousel.ItemTemplate.CreateContent();
             image.BindingContext = item = carousel.ItemsSource.Cast<Searchitem>().First();
-            Tap(image);
+            image.Tap();
             return Assert.IsType<DetailPage>(navigation.CurrentPage);
         }
 
@@ -101,9 +97,9 @@ namespace BriroMex.Tests
         {
             var phone = Phone.Start();
             var home = phone.Home(out var navigation);
-            var basket = (View)home.FindByName<Grid>("GFor_MenuAppBar").Children[2];
+            var basket = (Xamarin.Forms.View)home.FindByName<Grid>("GFor_MenuAppBar").Children[2];
             home.FindByName<Button>("BtnFor_WishList").SendClicked();
-            Tap(basket);
+            basket.Tap();
             Assert.Equal(new[] { ": There isn't any Item in your Wishlist [OK]", ": There isn't any Item in your Wishlist [OK]" }, phone.Alerts);
             Assert.Same(home, navigation.CurrentPage);
 
@@ -111,7 +107,7 @@ namespace BriroMex.Tests
             home.FindByName<Button>("BtnFor_WishList").SendClicked();
             Assert.IsType<ListingPage>(navigation.CurrentPage);
             navigation.PopAsync(false);
-            Tap(basket);
+            basket.Tap();
             Assert.IsType<ListingPage>(navigation.CurrentPage);
         }
 
@@ -129,14 +125,14 @@ namespace BriroMex.Tests
 
             list.SelectedItem = list.ItemsSource.Cast<Searchitem>().First();
             Assert.True(page.FindByName<Grid>("GridFor_PopUp").IsVisible);
-            Tap(page.FindByName<Image>("BtnFor_PopUp_Delete"));
+            page.FindByName<Image>("BtnFor_PopUp_Delete").Tap();
             Assert.False(page.FindByName<Grid>("GridFor_PopUp").IsVisible);
             Assert.Equal(Television, list.ItemsSource.Cast<Searchitem>().Single().ItemId);
             using (var dac = new Dac())
                 Assert.Equal(Television, dac.GetAllWishList().Single().ItemId);
 
             list.SelectedItem = list.ItemsSource.Cast<Searchitem>().Single();
-            Tap(page.FindByName<Image>("BtnFor_PopUp_View"));
+            page.FindByName<Image>("BtnFor_PopUp_View").Tap();
             var detail = Assert.IsType<DetailPage>(navigation.CurrentPage);
             WaitLoaded(phone, detail);
             Assert.Equal("Smart TV 55 inch 4K UHD HDR", detail.FindByName<Label>("LblFor_ProdTitle").Text);
