@@ -24,17 +24,14 @@ namespace BriroMex.Tests
         {
             var phone = Phone.Start();
             var home = phone.Home(out var navigation);
-            var search = home.FindByName<SearchBar>("TbxFor_Search");
-            search.Text = " ";
-            search.OnSearchButtonPressed();
+            home.Search(" ");
             Assert.Same(home, navigation.CurrentPage);
 
             var keywords = new[] { App.KeywordFor_Photo001, App.KeywordFor_Photo002, App.KeywordFor_Photo003, App.KeywordFor_Photo004,
                 App.KeywordFor_Photo005, App.KeywordFor_Photo006, App.KeywordFor_Photo007, App.KeywordFor_Photo008, "Luggage scale" };
             for (int i = 1; i <= 8; i++)
                 home.FindByName<StackLayout>($"SPnlFor_Img00{i}").Tap();
-            search.Text = keywords[8];
-            search.OnSearchButtonPressed();
+            home.Search(keywords[8]);
             var lists = navigation.Navigation.NavigationStack.Skip(1).Select(page => page.FindByName<ListView>("ListViewFor_ProdList")).ToList();
             Assert.Equal(9, lists.Count);
             phone.Wait(() => lists.All(list => list.ItemsSource != null));

@@ -42,6 +42,16 @@ namespace BriroMex.Tests
             return (LoginPage)navigation.RootPage;
         }
 
+        /// <summary>
+        /// Types the text into the page's search bar and presses its search button.
+        /// </summary>
+        public static void Search(this Page page, string text)
+        {
+            var search = page.FindByName<SearchBar>("TbxFor_Search");
+            search.Text = text;
+            search.OnSearchButtonPressed();
+        }
+
         public static void Tap(this Xamarin.Forms.View view) => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
 
         public static void Wait(this PhoneServices phone, Func<bool> condition, int seconds = 15) =>

@@ -49,23 +49,19 @@ namespace BriroMex.Tests
         {
             var phone = Phone.Start();
             var home = phone.Home(out var navigation);
-            home.FindByName<SearchBar>("TbxFor_Search").Text = "Laptop";
-            home.FindByName<SearchBar>("TbxFor_Search").OnSearchButtonPressed();
+            home.Search("Laptop");
             var page = Assert.IsType<ListingPage>(navigation.CurrentPage);
             var list = page.FindByName<ListView>("ListViewFor_ProdList");
             phone.Wait(() => Items(list).Count == 3);
             Assert.Equal(new[] { 7, 3, 3 }, Items(list).Select(item => item.bidCount.Value));
             Assert.All(Items(list), item => Assert.Equal(("Auction", "New"), (item.listingType, item.ConditionDisplayName)));
 
-            var search = page.FindByName<SearchBar>("TbxFor_Search");
-            search.Text = "no such thing";
-            search.OnSearchButtonPressed();
+            page.Search("no such thing");
             phone.Wait(() => phone.Alerts.Count == 1);
             Assert.Equal("Oops!: 'no such thing' Couldt found! please try diferent keyword [OK]", phone.Alerts.Single());
             Assert.Equal(3, Items(list).Count);
 
-            search.Text = "TV";
-            search.OnSearchButtonPressed();
+            page.Search("TV");
             phone.Wait(() => Items(list).Count == 2);
             var tv = Items(list)[0];
             list.SelectedItem = tv;

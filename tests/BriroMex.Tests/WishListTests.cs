@@ -51,8 +51,7 @@ namespace BriroMex.Tests
         {
             var phone = Phone.Start();
             var home = phone.Home(out var navigation);
-            home.FindByName<SearchBar>("TbxFor_Search").Text = "Fashion leather";
-            home.FindByName<SearchBar>("TbxFor_Search").OnSearchButtonPressed();
+            home.Search("Fashion leather");
             var list = navigation.CurrentPage.FindByName<ListView>("ListViewFor_ProdList");
             phone.Wait(() => list.ItemsSource != null);
             list.SelectedItem = list.ItemsSource.Cast<Searchitem>().Single();
