@@ -89,9 +89,9 @@ namespace BriroMex.Tests
         {
             var phone = Phone.Start();
             var home = phone.Home(out _);
-            var categories = new Category_Page();
-            var views = new[] { home.FindByName<WebView>("WebWiewFor_MainSliderUnder"), home.FindByName<WebView>("WebWiewFor_HorizontalList"),
-                categories.FindByName<WebView>("WebWiewFor_Categories"), categories.FindByName<WebView>("WebWiewFor_MainSliderUnder") };
+            var pages = new Page[] { new Category_Page(), new ListingPage("Laptop"), new ListingPage("Wishlist") };
+            var views = pages.SelectMany(page => new[] { page.FindByName<WebView>("WebWiewFor_Categories"), page.FindByName<WebView>("WebWiewFor_MainSliderUnder") })
+                .Prepend(home.FindByName<WebView>("WebWiewFor_HorizontalList")).Prepend(home.FindByName<WebView>("WebWiewFor_MainSliderUnder"));
             foreach (var view in views)
             {
                 var link = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, null, "https://shop.example/item");
@@ -101,8 +101,8 @@ namespace BriroMex.Tests
                 Assert.True(link.Cancel);
                 Assert.False(local.Cancel);
             }
-            Assert.Equal(4, phone.OpenedUris.Count(uri => uri.ToString() == "https://shop.example/item"));
-            Assert.Equal(4, phone.OpenedUris.Count);
+            Assert.Equal(8, phone.OpenedUris.Count(uri => uri.ToString() == "https://shop.example/item"));
+            Assert.Equal(8, phone.OpenedUris.Count);
         }
 
         [Fact]
