@@ -90,8 +90,8 @@ namespace BriroMex.Tests
             var phone = Phone.Start();
             var home = phone.Home(out _);
             var pages = new Page[] { new Category_Page(), new ListingPage("Laptop"), new ListingPage("Wishlist") };
-            var views = pages.SelectMany(page => new[] { page.FindByName<WebView>("WebWiewFor_Categories"), page.FindByName<WebView>("WebWiewFor_MainSliderUnder") })
-                .Prepend(home.FindByName<WebView>("WebWiewFor_HorizontalList")).Prepend(home.FindByName<WebView>("WebWiewFor_MainSliderUnder"));
+            var views = new[] { home.FindByName<WebView>("WebWiewFor_MainSliderUnder"), home.FindByName<WebView>("WebWiewFor_HorizontalList") }
+                .Concat(pages.SelectMany(page => new[] { page.FindByName<WebView>("WebWiewFor_Categories"), page.FindByName<WebView>("WebWiewFor_MainSliderUnder") }));
             foreach (var view in views)
             {
                 var link = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, null, "https://shop.example/item");
