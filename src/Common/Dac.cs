@@ -23,7 +23,8 @@ namespace BriroMex.Common {
             int result = 0;
             var exist = Db.Table<LWishList>().Where(p => p.ItemId == _wishList.ItemId).FirstOrDefault();
             if (exist != null) {
-                result = Db.Update(exist);
+                _wishList.ID = exist.ID;
+                result = Db.Update(_wishList);
 
                 if (result > 0)
                     result = 2;

@@ -36,14 +36,7 @@ namespace BriroMex.Common{
 
         public bool SaveImage(System.IO.Stream _data, string _path)
         {
-            if (Exists(_path))
-            {
-                fileHelper.SaveImage(_data,_path);
-                return true;
-            }
-            else
-                return false;
-              
+            return fileHelper.SaveImage(_data,_path);
         }
 
         public void Dispose(){ }

@@ -22,10 +22,10 @@ namespace BriroMex.Common
                                                       "&SERVICE-NAME=FindingService&SERVICE-VERSION=1.0.0&GLOBAL-ID={0}&SECURITY-APPNAME={1}&RESPONSE-DATA-FORMAT=XML&REST-PAYLOAD" +
                                                       "&affiliate.networkId=9&affiliate.trackingId={2}&affiliate.customId={3}&sortOrder=EndTime&itemFilter(0).name=ListingType" +
                                                       "&itemFilter(0).value=Auction&itemFilter(1).name=Condition&itemFilter(1).value=New&paginationInput.entriesPerPage={4}&keywords={5}",
-                                                      App.GlobalID, App.SecurityAppName, App.AffiliateTrackingId, App.CustomID, Sayi, Prodid);
+                                                      App.GlobalID, App.SecurityAppName, App.AffiliateTrackingId, App.CustomID, Sayi, Uri.EscapeDataString(Prodid));
 
-            var client = new HttpClient();
-            var response = await client.GetAsync(url);
+            using var client = new HttpClient();
+            using var response = await client.GetAsync(url);
             XNamespace ns = "http://www.ebay.com/marketplace/search/v1/services";
             var contents = await response.Content.ReadAsStringAsync();
             var xDoc = XDocument.Parse(contents);
@@ -66,8 +66,8 @@ namespace BriroMex.Common
                 Num = Num + 1;
                 if (Num<10)
                 {
-                    // A null result here replaces the gallery URL from the search response.
-                    item.galleryURL = await GetBetterPicture(item.ItemId).ConfigureAwait(false);
+                    // Without a better picture the gallery URL from the search response stays.
+                    item.galleryURL = await GetBetterPicture(item.ItemId).ConfigureAwait(false) ?? item.galleryURL;
                 }
                 
             }
@@ -90,18 +90,18 @@ namespace BriroMex.Common
                 "&responseencoding=XML&appid=YOUR-EBAY-APP-ID&siteid=0" +
                 "&version=615&ItemID={0} ", ProductID);
 
-            var client = new HttpClient();
-            var response = await client.GetAsync(url);
+            using var client = new HttpClient();
+            using var response = await client.GetAsync(url);
             XNamespace ns = "urn:ebay:apis:eBLBaseComponents";
             var contents = await response.Content.ReadAsStringAsync();
             var xDoc = XDocument.Parse(contents);
 
 
 
-            // An Item without a PictureURL element throws when the sequence is enumerated.
+            // An Item without a PictureURL element gives a null URL.
             var veri = xDoc.Descendants(ns + "Item").Select(results => new Searchitem
             {
-                galleryURL = (string) results.Element(ns + "PictureURL").Value 
+                galleryURL = (string) results.Element(ns + "PictureURL")
             });
 
 

@@ -76,8 +76,7 @@ namespace BriroMex.View
 
 		private async void BtnFor_GoBack_Clicked(object sender, EventArgs e)
 		{
-			// This pushes a new sign-in page on top of the stack rather than popping this one.
-			await base.Navigation.PushAsync(new LoginPage());
+			await base.Navigation.PopAsync();
 		}
 
 		private async void BtnFor_AddToWishList_Clicked(object sender, EventArgs e)
@@ -123,27 +122,35 @@ namespace BriroMex.View
 			// The query asks for at most one listing for this id; the loop below binds every item
 			// returned, so with several items the last one wins, and with none the page keeps its
 			// XAML defaults.
-			IEnumerable<Searchitem> enumerable = await new ServicesManager().GeteBayProductsAsync(productID, 1);
-			if (enumerable.Count() < 0)
+			try
 			{
-				return;
+				IEnumerable<Searchitem> enumerable = await new ServicesManager().GeteBayProductsAsync(productID, 1);
+				if (enumerable.Count() < 0)
+				{
+					return;
+				}
+				foreach (Searchitem item in enumerable)
+				{
+					GridFor_Container.BindingContext = item;
+					BtnFor_AddToWishList.BindingContext = item;
+					ImgFor_Product.Source = item.galleryURL;
+					ImgFor_ProdImgBottom.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.BottomForImg.png"));
+					ImgFor_Buyutec.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.BuyutecForImg.png"));
+					LblFor_ProdTitle.Text = item.Title.TrimEnd();
+					LblFor_Category.Text = item.categoryName.TrimEnd();
+					LblFor_BidCount_.Text = item.bidCount.ToString();
+					LblFor_ItemCondition_.Text = item.ConditionDisplayName;
+					LblFor_EndTime_.Text = item.endTime.ToString();
+					// USD 12.50 reads "$12.50", GBP 12.50 reads "£12.50" and any other currency shows
+					// its code, as in "EUR 12.50".
+					LblFor_Price.Text = ((!item.currencyId.StartsWith("USD")) ? (item.currencyId.StartsWith("GBP") ? "£" : item.currencyId + " ") : "$") + item.CurrentPrice;
+					BtnFor_Bag.Text = "\uF290";
+				}
 			}
-			foreach (Searchitem item in enumerable)
+			catch (Exception Error)
 			{
-				GridFor_Container.BindingContext = item;
-				BtnFor_AddToWishList.BindingContext = item;
-				ImgFor_Product.Source = item.galleryURL;
-				ImgFor_ProdImgBottom.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.BottomForImg.png"));
-				ImgFor_Buyutec.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.BuyutecForImg.png"));
-				LblFor_ProdTitle.Text = item.Title.TrimEnd();
-				LblFor_Category.Text = item.categoryName.TrimEnd();
-				LblFor_BidCount_.Text = item.bidCount.ToString();
-				LblFor_ItemCondition_.Text = item.ConditionDisplayName;
-				LblFor_EndTime_.Text = item.endTime.ToString();
-				// Any currency code that does not start with "USD" is shown with a pound sign, so
-				// a price in USD 12.50 reads "$12.50" and anything else reads "£" plus the price.
-				LblFor_Price.Text = ((!item.currencyId.StartsWith("USD")) ? "£" : "$") + item.CurrentPrice;
-				BtnFor_Bag.Text = "\uF290";
+				// A failed load leaves the page's defaults and tells the user why.
+				await DisplayAlert("Oops! Something went wrong!", " Help us improve your BriroMex by sending an error report \n Detail of the Error : " + Error.Message, "OK");
 			}
 		}
 

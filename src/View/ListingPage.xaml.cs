@@ -112,10 +112,17 @@ namespace BriroMex.View
         {
             if (!string.IsNullOrEmpty(TbxFor_Search.Text))
             {
-                // The typed text becomes the current keyword, so a search for "Wishlist" also
-                // switches selection to popup mode.
-                IncomeKeyWord = TbxFor_Search.Text;
-                await GetFromServiceAsync(IncomeKeyWord);
+                try
+                {
+                    // The typed text becomes the current keyword, so a search for "Wishlist" also
+                    // switches selection to popup mode.
+                    IncomeKeyWord = TbxFor_Search.Text;
+                    await GetFromServiceAsync(IncomeKeyWord);
+                }
+                catch (Exception Error)
+                {
+                    await ShowError(Error);
+                }
             }
         }
         #endregion
@@ -184,9 +191,17 @@ namespace BriroMex.View
                         break;
                 }
             }
-            catch (Exception)
+            catch (Exception Error)
             {
+                await ShowError(Error);
             }
+        }
+
+        // A failed load ends the busy overlay and tells the user why.
+        private async Task ShowError(Exception Error)
+        {
+            baseViewModel.IsBusy = false;
+            await DisplayAlert("Oops! Something went wrong!", " Help us improve your BriroMex by sending an error report \n Detail of the Error : " + Error.Message, "OK");
         }
         #endregion
 
@@ -281,15 +296,15 @@ namespace BriroMex.View
             await Task.Delay(2500).ContinueWith((task) =>
             {
                 // The list is replaced only when results came back; on zero results the alert
-                // shows and Items keeps the previous list, so the page still shows the last
-                // successful search.
+                // shows on the main thread and Items keeps the previous list, so the page still
+                // shows the last successful search.
                 if (Sm.Count > 0)
                 {
                     Items = new ListingPageViewModel(Sm);
                 }
                 else
                 {
-                    DisplayAlert("Oops!", string.Format("{0}{1}{0} Couldt found! please try diferent keyword", "'", _keyword), "OK");
+                    Device.BeginInvokeOnMainThread(() => DisplayAlert("Oops!", string.Format("{0}{1}{0} Couldt found! please try diferent keyword", "'", _keyword), "OK"));
                 }
             });
             // Rebinding happens even when nothing was found, which leaves the previous Items in

@@ -455,18 +455,25 @@ namespace BriroMex.View
         {
             Device.BeginInvokeOnMainThread(async () =>
            {
-               ServicesManager myEbayService = new ServicesManager();
-
-               List<Searchitem> myEbayListng = await myEbayService.GeteBayProductsAsync(_Keyword, _Quantity);
-
-               // An empty result adds nothing. Each item is copied with only galleryURL, Title and
-               // ItemId and appended to the existing collection.
-               if (myEbayListng.Count > 0)
+               try
                {
-                   foreach (Searchitem p in myEbayListng)
+                   ServicesManager myEbayService = new ServicesManager();
+
+                   List<Searchitem> myEbayListng = await myEbayService.GeteBayProductsAsync(_Keyword, _Quantity);
+
+                   // An empty result adds nothing. Each item is copied with only galleryURL, Title and
+                   // ItemId and appended to the existing collection.
+                   if (myEbayListng.Count > 0)
                    {
-                       this.bayViewModel.Item.Add(new Searchitem() { galleryURL = p.galleryURL, Title = p.Title, ItemId = p.ItemId });
+                       foreach (Searchitem p in myEbayListng)
+                       {
+                           this.bayViewModel.Item.Add(new Searchitem() { galleryURL = p.galleryURL, Title = p.Title, ItemId = p.ItemId });
+                       }
                    }
+               }
+               catch (Exception)
+               {
+                   // Without a connection to the marketplace the carousel keeps what it holds.
                }
            });
         }
@@ -477,7 +484,7 @@ namespace BriroMex.View
 
         async Task SpinOn()
         {
-            await Task.Run(() =>
+            await Device.InvokeOnMainThreadAsync(() =>
             {
                 LoginViewModel.IsBusy = true;
             });
@@ -485,8 +492,8 @@ namespace BriroMex.View
 
         async Task SpinOff()
         {
-            // IsBusy is set inside Task.Run, so the assignment runs on a thread-pool thread.
-            await Task.Run(() =>
+            // IsBusy is bound to the dialog, so it is set on the main thread.
+            await Device.InvokeOnMainThreadAsync(() =>
             {
                 LoginViewModel.IsBusy = false;
             });

@@ -138,7 +138,7 @@ namespace Marketplace
                 return new XElement(Shopping + "GetSingleItemResponse", new XElement(Shopping + "Ack", "Failure"),
                     new XElement(Shopping + "Errors", new XElement(Shopping + "ShortMessage", "Invalid item ID.")));
             return new XElement(Shopping + "GetSingleItemResponse", new XElement(Shopping + "Ack", "Success"),
-                new XElement(Shopping + "Item", new XElement(Shopping + "ItemID", itemId), new XElement(Shopping + "PictureURL", (string)listing.Attribute("picture"))));
+                new XElement(Shopping + "Item", new XElement(Shopping + "ItemID", itemId), listing.Attributes("picture").Select(picture => new XElement(Shopping + "PictureURL", (string)picture))));
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for what a phone platform (Xamarin.Forms on Android, iOS or Windows) gives Xamarin.Forms.
 // It draws nothing: it runs the main-thread queue that its caller pumps, ticks animations, prints
-// alerts (answering each with its accept button) and the URIs the app opens, and sends Appearing to
-// the pages that are shown, as a platform's renderers would.
+// alerts (answering each with its accept button; one shown off the main thread throws, as on a
+// phone) and the URIs the app opens, and sends Appearing to the pages that are shown, as a
+// platform's renderers would.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -47,6 +48,8 @@ namespace PhonePlatform
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(services);
             MessagingCenter.Subscribe<Page, AlertArguments>(services, Page.AlertSignalName, (page, alert) =>
             {
+                if (services.IsInvokeRequired)
+                    throw new InvalidOperationException("An alert can only be shown from the main thread");
                 var text = $"{alert.Title}: {alert.Message} [{alert.Accept ?? alert.Cancel}]";
                 Console.WriteLine("Alert " + text);
                 services.Alerts.Enqueue(text);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using BriroMex;
 using BriroMex.View;
 using Marketplace;
@@ -50,6 +51,25 @@ namespace BriroMex.Tests
             var search = page.FindByName<SearchBar>("TbxFor_Search");
             search.Text = text;
             search.OnSearchButtonPressed();
+        }
+
+        /// <summary>
+        /// Runs the action while the marketplace is out of reach: the proxy setting points at a closed port.
+        /// </summary>
+        public static void Offline(Action action)
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            HttpClient.DefaultProxy = new WebProxy($"http://127.0.0.1:{((IPEndPoint)closed.LocalEndpoint).Port}/");
+            closed.Stop();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                HttpClient.DefaultProxy = new WebProxy(marketplace.Url);
+            }
         }
 
         public static void Tap(this Xamarin.Forms.View view) => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using BriroMex.Common;
 using BriroMex.Model;
@@ -27,9 +29,12 @@ namespace BriroMex.Tests
 
             var dialog = home.FindByName<Frame>("CustomDialogWindow");
             Assert.True(dialog.IsVisible);
+            var offMainThread = false;
+            ((INotifyPropertyChanged)dialog.BindingContext).PropertyChanged += (sender, e) => offMainThread |= Device.IsInvokeRequired;
             var image = (Image)carousel.ItemTemplate.CreateContent();
             image.BindingContext = Items(carousel)[0];
             phone.Wait(() => !dialog.IsVisible);
+            Assert.False(offMainThread);
         }
 
         [Fact]
@@ -39,7 +44,13 @@ namespace BriroMex.Tests
             var carousel = phone.Home(out _).FindByName<CarouselView>("CarouselZoos");
             phone.Wait(() => Items(carousel).Count == 3);
             carousel.Position = 1;
-            carousel.CurrentItem = Items(carousel)[1];
+            Phone.Offline(() =>
+            {
+                carousel.CurrentItem = Items(carousel)[1];
+                phone.Pump(TimeSpan.FromSeconds(1));
+            });
+            Assert.Equal(3, Items(carousel).Count);
+            carousel.CurrentItem = Items(carousel)[2];
             phone.Wait(() => Items(carousel).Count == 8);
             Assert.All(Items(carousel).Skip(3), item => Assert.Contains(App.KeywordFor_CaroselSecondary, item.Title));
         }
@@ -67,6 +78,16 @@ namespace BriroMex.Tests
             list.SelectedItem = tv;
             phone.Wait(() => navigation.CurrentPage is DetailPage);
             phone.Wait(() => navigation.CurrentPage.FindByName<Label>("LblFor_ProdTitle").Text == tv.Title);
+
+            Phone.Offline(() =>
+            {
+                page.Search("Laptop");
+                home.Search("Laptop");
+                phone.Wait(() => phone.Alerts.Count == 3);
+            });
+            Assert.All(phone.Alerts.Skip(1), alert => Assert.StartsWith("Oops! Something went wrong!", alert));
+            Assert.All(new[] { page, navigation.CurrentPage }, listing => Assert.False(listing.FindByName<Grid>("GridFor_Looper").IsVisible));
+            Assert.Equal(2, Items(list).Count);
         }
 
         [Fact]
@@ -82,6 +103,10 @@ namespace BriroMex.Tests
                     || items[i - 1].bidCount == items[i].bidCount && items[i - 1].endTime <= items[i].endTime);
             Assert.Equal(9, items.Count(item => item.galleryURL.EndsWith("s-l500.jpg")));
             Assert.Equal(1, items.Count(item => item.galleryURL.EndsWith("s-l140.jpg")));
+
+            var flowers = new ServicesManager().GeteBayProductsAsync("Flower", 10);
+            phone.Wait(() => flowers.IsCompleted);
+            Assert.EndsWith("283900000217/s-l140.jpg", flowers.Result.Single(item => item.ItemId == "283900000217").galleryURL);
 
             var picture = new ServicesManager().GetBetterPicture("123");
             phone.Wait(() => picture.IsCompleted);

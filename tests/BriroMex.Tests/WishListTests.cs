@@ -38,16 +38,23 @@ namespace BriroMex.Tests
         public void DetailPageShowsTheListingWithDollarPrice()
         {
             var phone = Phone.Start();
-            var page = OpenFromHome(phone, out var item, out _);
+            var page = OpenFromHome(phone, out var item, out var navigation);
             WaitLoaded(phone, page);
             string Text(string name) => page.FindByName<Label>(name).Text;
             Assert.Equal((item.Title, "Virtual Reality Headsets", "14", "New", item.endTime.ToString(), "$189.00"),
                 (Text("LblFor_ProdTitle"), Text("LblFor_Category"), Text("LblFor_BidCount_"), Text("LblFor_ItemCondition_"), Text("LblFor_EndTime_"), Text("LblFor_Price")));
             Assert.Equal(item.galleryURL, ((UriImageSource)page.FindByName<Image>("ImgFor_Product").Source).Uri.ToString());
+
+            Phone.Offline(() =>
+            {
+                navigation.PushAsync(new DetailPage(item.ItemId));
+                phone.Wait(() => phone.Alerts.Count == 1);
+            });
+            Assert.StartsWith("Oops! Something went wrong!", phone.Alerts.Single());
         }
 
         [Fact]
-        public void OtherCurrenciesShowPounds()
+        public void PoundPricesShowThePoundSign()
         {
             var phone = Phone.Start();
             var home = phone.Home(out var navigation);
