@@ -143,7 +143,7 @@ namespace BriroMex.View
 					LblFor_EndTime_.Text = item.endTime.ToString();
 					// USD 12.50 reads "$12.50", GBP 12.50 reads "£12.50" and any other currency shows
 					// its code, as in "EUR 12.50".
-					LblFor_Price.Text = ((!item.currencyId.StartsWith("USD")) ? (item.currencyId.StartsWith("GBP") ? "£" : item.currencyId + " ") : "$") + item.CurrentPrice;
+					LblFor_Price.Text = (item.currencyId.StartsWith("USD") ? "$" : item.currencyId.StartsWith("GBP") ? "£" : item.currencyId + " ") + item.CurrentPrice;
 					BtnFor_Bag.Text = "\uF290";
 				}
 			}
