@@ -32,7 +32,7 @@ namespace BriroMex.View
 			// the listing arrives.
 			GetSpecificEbuyProduct(ProductID);
 			// This glyph and the one on BtnFor_Bag depend on the icon font the buttons use.
-			BtnFor_AddToWishList.Text = "\uF08A";
+			BtnFor_AddToWishList.Text = FontAwesomeIcon.Icon.Heart;
 			if (App.DeviceType)
 			{
 				BtnFor_GoBack.WidthRequest = 80.0;
@@ -144,7 +144,7 @@ namespace BriroMex.View
 					// USD 12.50 reads "$12.50", GBP 12.50 reads "£12.50" and any other currency shows
 					// its code, as in "EUR 12.50".
 					LblFor_Price.Text = (item.currencyId.StartsWith("USD") ? "$" : item.currencyId.StartsWith("GBP") ? "£" : item.currencyId + " ") + item.CurrentPrice;
-					BtnFor_Bag.Text = "\uF290";
+					BtnFor_Bag.Text = FontAwesomeIcon.Icon.Bag;
 				}
 			}
 			catch (Exception Error)

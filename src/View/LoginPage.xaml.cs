@@ -107,7 +107,7 @@ namespace BriroMex.View
             /*Sizing Initiatives*/
 
             /*Font Updating By Font Icon Library*/
-            this.BtnFor_WishList.Text = "\uf290";
+            this.BtnFor_WishList.Text = FontAwesomeIcon.Icon.Bag;
             /*Font Updating By Font Icon Library*/
 
 
