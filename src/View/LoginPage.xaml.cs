@@ -4,6 +4,7 @@ using BriroMex.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Plugin.Connectivity;
 using Xamarin.Forms;
@@ -58,18 +59,18 @@ namespace BriroMex.View
 
 
             /*Initial Value*/
-            this.ImageFor_LogoInSideMenu.Source = ImageSource.FromStream(() => System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream(App.Logo));
-            this.ImgFor_MenuToLogin.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.SideToLogin.png"); });
-            this.ImgFor_HamburgerMenu.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.Menu.png"); });
+            this.ImageFor_LogoInSideMenu.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream(App.Logo));
+            this.ImgFor_MenuToLogin.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.SideToLogin.png"));
+            this.ImgFor_HamburgerMenu.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.Menu.png"));
 
-            this.ImgFor_001.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.Photo001.png"); });
-            this.ImgFor_002.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.Photo002.png"); });
-            this.ImgFor_003.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.Photo003.png"); });
-            this.ImgFor_004.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.Photo004.png"); });
-            this.ImgFor_005.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.Photo005.png"); });
-            this.ImgFor_006.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.Photo006.png"); });
-            this.ImgFor_007.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.Photo007.png"); });
-            this.ImgFor_008.Source = ImageSource.FromStream(() => { return System.Reflection.IntrospectionExtensions.GetTypeInfo(this.GetType()).Assembly.GetManifestResourceStream("BriroMex.Asset.Photo008.png"); });
+            this.ImgFor_001.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.Photo001.png"));
+            this.ImgFor_002.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.Photo002.png"));
+            this.ImgFor_003.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.Photo003.png"));
+            this.ImgFor_004.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.Photo004.png"));
+            this.ImgFor_005.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.Photo005.png"));
+            this.ImgFor_006.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.Photo006.png"));
+            this.ImgFor_007.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.Photo007.png"));
+            this.ImgFor_008.Source = ImageSource.FromStream(() => GetType().GetTypeInfo().Assembly.GetManifestResourceStream("BriroMex.Asset.Photo008.png"));
 
             /*Initial Value*/
 
@@ -154,7 +155,7 @@ namespace BriroMex.View
                 return;
 
 
-            LMenu p = (LMenu)(e.SelectedItem as LMenu);
+            LMenu p = e.SelectedItem as LMenu;
 
             // Clearing the selection lets the same menu entry fire again on the next tap; it also
             // raises ItemSelected a second time with a null item, which the check above ignores.
@@ -457,15 +458,13 @@ namespace BriroMex.View
            {
                try
                {
-                   ServicesManager myEbayService = new ServicesManager();
-
-                   List<Searchitem> myEbayListng = await myEbayService.GeteBayProductsAsync(_Keyword, _Quantity);
+                   List<Searchitem> myEbayListing = await new ServicesManager().GeteBayProductsAsync(_Keyword, _Quantity);
 
                    // An empty result adds nothing. Each item is copied with only galleryURL, Title and
                    // ItemId and appended to the existing collection.
-                   if (myEbayListng.Count > 0)
+                   if (myEbayListing.Count > 0)
                    {
-                       foreach (Searchitem p in myEbayListng)
+                       foreach (Searchitem p in myEbayListing)
                        {
                            this.bayViewModel.Item.Add(new Searchitem() { galleryURL = p.galleryURL, Title = p.Title, ItemId = p.ItemId });
                        }
@@ -513,10 +512,7 @@ namespace BriroMex.View
             {
                 // Probes the host on port 80 with a 5000 ms timeout. A failed probe and a thrown
                 // exception both set App.IsConnected to false.
-                var IsReachable = await
-                   CrossConnectivity.Current.IsRemoteReachable("http://shop-host.example", 80, 5000)
-                      ? "Reachable" : "Not reachable";
-                if (IsReachable == "Reachable")
+                if (await CrossConnectivity.Current.IsRemoteReachable("http://shop-host.example", 80, 5000))
                 {
                     App.IsConnected = true;
                     return;
