@@ -35,9 +35,9 @@ namespace BriroMex.View
 			BtnFor_AddToWishList.Text = FontAwesomeIcon.Icon.Heart;
 			if (App.DeviceType)
 			{
-				BtnFor_GoBack.WidthRequest = 80.0;
-				ImgFor_Product.WidthRequest = 180.0;
-				ImgFor_Product.HeightRequest = 220.0;
+				BtnFor_GoBack.WidthRequest = 80;
+				ImgFor_Product.WidthRequest = 180;
+				ImgFor_Product.HeightRequest = 220;
 				LblFor_ProdTitle.FontSize = App.LabelfontSize;
 				LblFor_Category.FontSize = App.LabelMicrofontSize;
 				LblFor_BidCount.FontSize = App.LabelMicrofontSize;
@@ -53,12 +53,12 @@ namespace BriroMex.View
 			}
 			else
 			{
-				FrameFor_Notify.WidthRequest = 600.0;
-				LblFor_PageTitle.FontSize = 36.0;
-				BtnFor_GoBack.HeightRequest = 54.0;
-				ImgFor_Product.WidthRequest = 600.0;
-				GridFor_PageTitle.HeightRequest = 56.0;
-				BtnFor_GoBack.WidthRequest = 110.0;
+				FrameFor_Notify.WidthRequest = 600;
+				LblFor_PageTitle.FontSize = 36;
+				BtnFor_GoBack.HeightRequest = 54;
+				ImgFor_Product.WidthRequest = 600;
+				GridFor_PageTitle.HeightRequest = 56;
+				BtnFor_GoBack.WidthRequest = 110;
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace BriroMex.View
 
 		private async void BtnFor_GoBack_Clicked(object sender, EventArgs e)
 		{
-			await base.Navigation.PopAsync();
+			await Navigation.PopAsync();
 		}
 
 		private async void BtnFor_AddToWishList_Clicked(object sender, EventArgs e)
@@ -124,12 +124,12 @@ namespace BriroMex.View
 			// XAML defaults.
 			try
 			{
-				IEnumerable<Searchitem> enumerable = await new ServicesManager().GeteBayProductsAsync(productID, 1);
-				if (enumerable.Count() < 0)
+				IEnumerable<Searchitem> listings = await new ServicesManager().GeteBayProductsAsync(productID, 1);
+				if (listings.Count() < 0)
 				{
 					return;
 				}
-				foreach (Searchitem item in enumerable)
+				foreach (Searchitem item in listings)
 				{
 					GridFor_Container.BindingContext = item;
 					BtnFor_AddToWishList.BindingContext = item;
@@ -162,29 +162,29 @@ namespace BriroMex.View
 				// The frame starts 300 units above its top position and slides down 300 to rest at
 				// its layout spot, then slides back up out of view; each move takes 900 ms, so the
 				// whole notice lasts the delay plus 1.8 seconds.
-				FrameFor_Notify.Margin = new Thickness(0.0, -300.0, 0.0, 0.0);
+				FrameFor_Notify.Margin = new Thickness(0, -300, 0, 0);
 				FrameFor_Notify.IsVisible = _IsVisible;
 				FrameFor_Notify.BackgroundColor = Color.FromHex(_Color);
 				FrameFor_Notify.BorderColor = Color.FromHex(_Color);
 				LblFor_Notify.Text = _Content;
-				await FrameFor_Notify.TranslateTo(0.0, 300.0, 900u, Easing.CubicInOut);
+				await FrameFor_Notify.TranslateTo(0, 300, 900, Easing.CubicInOut);
 				await Task.Delay(_Milliseconds);
-				await FrameFor_Notify.TranslateTo(0.0, -300.0, 900u, Easing.CubicInOut);
+				await FrameFor_Notify.TranslateTo(0, -300, 900, Easing.CubicInOut);
 				FrameFor_Notify.IsVisible = false;
 			}
 			else
 			{
 				FrameFor_Notify.VerticalOptions = LayoutOptions.EndAndExpand;
-				FrameFor_Notify.Margin = new Thickness(0.0, 300.0, 0.0, 0.0);
+				FrameFor_Notify.Margin = new Thickness(0, 300, 0, 0);
 				FrameFor_Notify.IsVisible = _IsVisible;
 				FrameFor_Notify.BackgroundColor = Color.FromHex(_Color);
 				FrameFor_Notify.BorderColor = Color.FromHex(_Color);
 				LblFor_Notify.Text = _Content;
 				// The bottom variant starts 300 units below and rests 10 units under its layout
 				// spot before returning.
-				await FrameFor_Notify.TranslateTo(0.0, 10.0, 900u, Easing.CubicInOut);
+				await FrameFor_Notify.TranslateTo(0, 10, 900, Easing.CubicInOut);
 				await Task.Delay(_Milliseconds);
-				await FrameFor_Notify.TranslateTo(0.0, 300.0, 900u, Easing.CubicInOut);
+				await FrameFor_Notify.TranslateTo(0, 300, 900, Easing.CubicInOut);
 				FrameFor_Notify.IsVisible = false;
 			}
 		}
