@@ -16,13 +16,13 @@ namespace BriroMex.Common
         /// Runs a keyword search limited to new-condition auction listings, ending soonest first,
         /// requesting at most Sayi entries; the result is re-sorted by bid count, highest first.
         /// </summary>
-        public async Task<List<Searchitem>> GeteBayProductsAsync (string Prodid, int Sayi)
+        public async Task<List<Searchitem>> GeteBayProductsAsync (string Keywords, int Sayi)
         {
             var url = string.Format("http://svcs.ebay.com/services/search/FindingService/v1?OPERATION-NAME=findItemsByKeywords" +
                                                       "&SERVICE-NAME=FindingService&SERVICE-VERSION=1.0.0&GLOBAL-ID={0}&SECURITY-APPNAME={1}&RESPONSE-DATA-FORMAT=XML&REST-PAYLOAD" +
                                                       "&affiliate.networkId=9&affiliate.trackingId={2}&affiliate.customId={3}&sortOrder=EndTime&itemFilter(0).name=ListingType" +
                                                       "&itemFilter(0).value=Auction&itemFilter(1).name=Condition&itemFilter(1).value=New&paginationInput.entriesPerPage={4}&keywords={5}",
-                                                      App.GlobalID, App.SecurityAppName, App.AffiliateTrackingId, App.CustomID, Sayi, Uri.EscapeDataString(Prodid));
+                                                      App.GlobalID, App.SecurityAppName, App.AffiliateTrackingId, App.CustomID, Sayi, Uri.EscapeDataString(Keywords));
 
             using var client = new HttpClient();
             using var response = await client.GetAsync(url);
@@ -41,9 +41,9 @@ namespace BriroMex.Common
                 Title = (string)results.Element(ns + "title") ?? "unspecified",
                 CurrentPrice = (string)results.Element(ns + "sellingStatus").Element(ns + "currentPrice") ?? "unspecified",
                 currencyId = (string)results.Element(ns + "sellingStatus").Element(ns + "currentPrice").Attribute("currencyId") ?? "",
-                ConditionDisplayName = (string)results.Element(ns + "condition").Element(ns + "conditionDisplayName").Value ?? "unspecified",
+                ConditionDisplayName = results.Element(ns + "condition").Element(ns + "conditionDisplayName").Value ?? "unspecified",
                 listingType = (string)results.Element(ns + "listingInfo").Element(ns + "listingType")?? "unspecified",
-                endTime = DateTime.Parse((string)results.Element(ns + "listingInfo").Element(ns + "endTime").Value ?? "unspecified"),
+                endTime = DateTime.Parse(results.Element(ns + "listingInfo").Element(ns + "endTime").Value ?? "unspecified"),
                 bidCount = (int?)results.Element(ns + "sellingStatus").Element(ns + "bidCount") ?? 0,
                 paymentMethod = (string)results.Element(ns + "paymentMethod") ?? "unspecified",
                 postalCode = (string)results.Element(ns + "postalCode") ?? "unspecified",
@@ -51,7 +51,7 @@ namespace BriroMex.Common
                 buyItNowAvailable = (bool)results.Element(ns + "listingInfo").Element(ns + "buyItNowAvailable"),
                 categoryName = (string)results.Element(ns + "primaryCategory").Element(ns + "categoryName") ?? "unspecified",
                  country = (string)results.Element(ns + "country") ??"unspecified",
-                 startTime = DateTime.Parse((string)results.Element(ns + "listingInfo").Element(ns + "startTime").Value ?? "unspecified"),
+                 startTime = DateTime.Parse(results.Element(ns + "listingInfo").Element(ns + "startTime").Value ?? "unspecified"),
                  shippingServiceCost = (double?)results.Element(ns + "shippingInfo").Element(ns + "shippingServiceCost"),
                  shipToLocations = (string)results.Element(ns + "shippingInfo").Element(ns + "shipToLocations") ?? "unspecified",
                 galleryURL = (string)results.Element(ns + "galleryURL") ?? "unspecified",
@@ -76,8 +76,7 @@ namespace BriroMex.Common
 
             // OrderByDescending is a stable sort, so listings with equal bids keep the end-time
             // order from the search.
-            var sirala = veri.OrderByDescending(p=>p.bidCount).Select(p => p);
-            return sirala.ToList();
+            return veri.OrderByDescending(p=>p.bidCount).ToList();
         }
 
 
