@@ -42,7 +42,7 @@ namespace BriroMex.Common {
 
         }
         public IEnumerable<LWishList> GetAllWishList() {
-            return (Db.Table<LWishList>()).ToList<LWishList>();
+            return Db.Table<LWishList>().ToList();
         }
 
         public void DeleteWishListByItemId(string _ItemId) {
@@ -69,7 +69,7 @@ namespace BriroMex.Common {
 
         }
         public IEnumerable<LListItem> GetAllShoppingList() {
-            return (Db.Table<LListItem>()).ToList<LListItem>();
+            return Db.Table<LListItem>().ToList();
         }
 
         public void DeleteShoppingListByItemId(int _ItemId) {
@@ -79,12 +79,12 @@ namespace BriroMex.Common {
         /*************End Of Shopping List Table Methords**************/
         /*************Login Related Methods**************/
         public LUser GetUser() {
-            return Db.Table<LUser>().Select(p => p).FirstOrDefault();
+            return Db.Table<LUser>().FirstOrDefault();
             
         }
         public LUser CheckUser(int UserId) {
             try {
-                var exist = Db.Table<LUser>().Where(p => p.UserID == UserId).Select(p => p).FirstOrDefault();
+                var exist = Db.Table<LUser>().Where(p => p.UserID == UserId).FirstOrDefault();
                 if (exist!=null) {
                     return exist;
                 }
@@ -95,9 +95,9 @@ namespace BriroMex.Common {
         }
         public LUser CheckUserLocaly(string userName, string password) {
             try {
-                var exist = Db.Table<LUser>().Where(p => p.Name == userName&&p.Password==password).Select(p => p).FirstOrDefault();
+                var exist = Db.Table<LUser>().Where(p => p.Name == userName&&p.Password==password).FirstOrDefault();
                 return exist;
-            } catch(Exception e) {
+            } catch(Exception) {
                 return new LUser();
             }
         }
@@ -110,7 +110,7 @@ namespace BriroMex.Common {
                 exist.RemindMe = luser.RemindMe;
                 Db.Update(exist);
                 return exist;
-            } catch(Exception x) {
+            } catch(Exception) {
                 return new LUser();
             }
         }
