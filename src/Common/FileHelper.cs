@@ -29,12 +29,12 @@ namespace BriroMex.Common{
         public void Delete(string filename){
             fileHelper.Delete(filename);
         }
-        public System.IO.Stream GetStream(string _Path)
+        public Stream GetStream(string _Path)
         {
             return fileHelper.GetStream(_Path);
         }
 
-        public bool SaveImage(System.IO.Stream _data, string _path)
+        public bool SaveImage(Stream _data, string _path)
         {
             return fileHelper.SaveImage(_data,_path);
         }

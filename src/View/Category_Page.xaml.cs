@@ -116,7 +116,7 @@ namespace BriroMex.View
 				}
 			}catch( Exception Error){
 				//Alert for error dialog
-				DisplayAlert("Oops! Something went wrong!", " Help us improve your BriroMex by sending an error report \n Detail of the Error : "+Error.Message.ToString(), "OK");
+				DisplayAlert("Oops! Something went wrong!", " Help us improve your BriroMex by sending an error report \n Detail of the Error : "+Error.Message, "OK");
 			}
 		}
 		#endregion

@@ -292,15 +292,14 @@ namespace BriroMex.View
             baseViewModel.IsBusy = true;
             // Asks the service for up to 10 items for the keyword.
             var Mlist = await new ServicesManager().GeteBayProductsAsync(_keyword, 10);
-            var Sm = Mlist;
             await Task.Delay(2500).ContinueWith((task) =>
             {
                 // The list is replaced only when results came back; on zero results the alert
                 // shows on the main thread and Items keeps the previous list, so the page still
                 // shows the last successful search.
-                if (Sm.Count > 0)
+                if (Mlist.Count > 0)
                 {
-                    Items = new ListingPageViewModel(Sm);
+                    Items = new ListingPageViewModel(Mlist);
                 }
                 else
                 {
